@@ -14,6 +14,7 @@ public class LayerWeightAuto : MonoBehaviour
     /// </summary>
     void Start()
     {
+        this._animator = GetComponent<Animator>();
         if( this.onStart) 
         {
             this.UpdateWeight();
