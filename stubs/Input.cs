@@ -9,7 +9,7 @@ namespace UnityEngine.InputSystem
         public struct CallbackContext
         {
             private object value;
-            public InputActionPhase phase { get; }
+            private InputActionPhase phase;
             public bool performed => this.phase == InputActionPhase.Performed;
             public bool canceled => this.phase == InputActionPhase.Canceled;
 
