@@ -24,7 +24,7 @@ public class Machine : MonoBehaviour
     private List<MachineGroundOrWall> machineGroundOrWalls = new List<MachineGroundOrWall>();
 
 
-    private float currentRepartionLevel;
+    private float currentReparationLevel;
     private float brokenSpeed;
 
 
@@ -41,12 +41,12 @@ public class Machine : MonoBehaviour
         {
             // Thresholds are checked before draining, so a level that crosses 0 or 100 is handled
             // on the next frame.
-            if (currentRepartionLevel <= 0)
+            if (currentReparationLevel <= 0)
             {
                 currentState = MachineState.Broken;
                 this.MachineStateChanged();
             }
-            else if ( currentRepartionLevel >= 100)
+            else if ( currentReparationLevel >= 100)
             {
                 nbReparation++;
 
@@ -66,8 +66,8 @@ public class Machine : MonoBehaviour
             {
                 // Example: with brokenSpeed 10, a level of 50 reaches 0 in 5 seconds if nobody
                 // repairs.
-                currentRepartionLevel -= brokenSpeed * Time.deltaTime;
-                timer.UpdateReparationValue(currentRepartionLevel);
+                currentReparationLevel -= brokenSpeed * Time.deltaTime;
+                timer.UpdateReparationValue(currentReparationLevel);
             }
         }
     }
@@ -105,7 +105,7 @@ public class Machine : MonoBehaviour
         if (!CanBeAttacked()) return;
         this.brokenSpeed = p_brokenSpeed;
 
-        this.currentRepartionLevel = Random.Range(minInitialReparationLevel, maxInitialReparationLevel);
+        this.currentReparationLevel = Random.Range(minInitialReparationLevel, maxInitialReparationLevel);
         this.currentState = MachineState.NeedRepair;
 
         this.MachineStateChanged();
@@ -157,7 +157,7 @@ public class Machine : MonoBehaviour
     public void Repair(float repairValue)
     {
         if (NeedRepair()) {
-            currentRepartionLevel += repairValue;
+            currentReparationLevel += repairValue;
         }
     }
 }
