@@ -112,6 +112,6 @@ public class GameManager : MonoBehaviour
 
         // A room reports only Lost or Saved, so here every room is lost or one is saved.
         this.matchEnded = true;
-        Debug.Log($"[GameManager] - Match end");
+        Debug.Log("[GameManager] - Match end");
     }
 }

@@ -100,7 +100,7 @@ public class Machine : MonoBehaviour
     /// </summary>
     public void Attack(float p_brokenSpeed, float minInitialReparationLevel = 25, float maxInitialReparationLevel = 75)
     {
-        Debug.Log($"[Machine] - Attack");
+        Debug.Log("[Machine] - Attack");
 
         if (!CanBeAttacked()) return;
         this.brokenSpeed = p_brokenSpeed;

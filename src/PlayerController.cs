@@ -175,7 +175,7 @@ public class PlayerController : MonoBehaviour, InputMaster.IPlayerActions
                 // Each press adds 2 points. Example: from a level of 50 it takes 25 presses to
                 // reach 100, ignoring drain.
                 cols[0].gameObject.GetComponent<Machine>().Repair(2.0f);
-                GM.Get<AudioManager>().PlaySound($"repair");
+                GM.Get<AudioManager>().PlaySound("repair");
             }
 
         }

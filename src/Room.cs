@@ -133,7 +133,7 @@ public class Room : MonoBehaviour
     /// </summary>
     public void Attack(float p_brokenSpeed)
     {
-        Debug.Log($"[Room] - Attack");
+        Debug.Log("[Room] - Attack");
 
         List<Machine> attackableMachine = new List<Machine>();
         foreach(Machine oneMachine in this.machines) {
