@@ -11,7 +11,7 @@ public class Timer : MonoBehaviour
     private Color brokenColor = Color.red;
     private Color repairedColor = Color.green;
     private Color needRepairColor = Color.yellow;
-    private Color warningColor = new Color(10f, 0.64f, 0f);
+    private Color warningColor = new Color(1f, 0.64f, 0f);
 
     private bool needRepairSoundPlayed;
 
