@@ -59,7 +59,7 @@ namespace Framework
 
 		protected void DontDestroyOnLoad()
 		{
-			UnityEngine.Object.DontDestroyOnLoad(ComponentSingleton<T>.Instance.gameObject);
+			UnityEngine.Object.DontDestroyOnLoad(Instance.gameObject);
 		}
 
 		protected virtual void OnApplicationQuit() {
