@@ -80,6 +80,7 @@ public class JobTests : Player
         SceneManager.builders["Empty"] = () => { };
         Engine.Reset();
         Assert.Equal("~GM", GM.Instance.name);
+        Assert.DoesNotContain("[exception]", Do());
         Engine.Reset();
         SceneManager.LoadScene("Managers");
         var extra = new GameObject("Extra");

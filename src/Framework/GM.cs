@@ -9,7 +9,7 @@ namespace Framework
 	public class GM : ComponentSingleton<GM>
 	{
 		[OdinSerialize]
-		private IManager[] managers;
+		private IManager[] managers = new IManager[0];
 		private static Dictionary<Type, IManager> m_managers = new Dictionary<Type, IManager>();
 		
 		public static void Register(IManager p_manager, Transform p_transform = null)
