@@ -62,7 +62,7 @@ namespace Framework
 		#region Boilerplate
 		protected override void Dispose(bool disposing)
 		{
-			if (managers != null)
+			if (disposing && managers != null)
 			{
 				for (int i = 0; i < managers.Length; i++)
 				{
