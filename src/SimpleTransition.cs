@@ -18,6 +18,8 @@ public class SimpleTransition : MonoBehaviour
             // Cutoff is pushed every frame, so animating that field drives the transition.
             TransitionMaterial.SetFloat("_Cutoff", Cutoff);
             Graphics.Blit(src, dst, TransitionMaterial);
+        } else {
+            Graphics.Blit(src, dst);
         }
     }
 }

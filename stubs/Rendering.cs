@@ -23,6 +23,7 @@ namespace UnityEngine
     public static class Graphics
     {
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+        public static void Blit(Texture source, RenderTexture dest) { }
     }
 
     public class Renderer : Component
